@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class DontDestoryOnLoad : MonoBehaviour
+{
+    public bool destroyOnLoad;
+
+    void Start()
+    {
+        if (!destroyOnLoad)
+        {
+            DontDestroyOnLoad(this.gameObject);
+        }
+    }
+}
