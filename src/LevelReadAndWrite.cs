@@ -109,9 +109,9 @@ public class LevelReadAndWrite : MonoBehaviour {
     public void LoadBuiltInLevel(TextAsset levelFile)
     {
         deleteAll();
-        // Splitting on '\n' keeps any '\r' on each line, and a trailing newline gives an empty
-        // last line that fails to parse.
-        string[] oFileLines = levelFile.text.Split('\n');
+        // Splitting on '\n' keeps any '\r' on each line, which float.Parse skips; the text is
+        // trimmed so that a trailing newline gives no empty last line.
+        string[] oFileLines = levelFile.text.Trim().Split('\n');
         foreach(string thisLine in oFileLines)
         {
             string[] splitInto = thisLine.Split(',');

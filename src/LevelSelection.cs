@@ -211,6 +211,10 @@ public class LevelSelection : MonoBehaviour {
                         backButton.SetActive(true);
                         StartCoroutine(onlineScores.GetRank(PlayerPrefs.GetString("UserName"), levelName));
                     }
+                    else if (hit.collider.gameObject == backButton)
+                    {
+                        disableBoard();
+                    }
                 }
             }
             canClick = false;

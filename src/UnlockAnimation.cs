@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UnlockAnimation : MonoBehaviour
+{
+    public void Unlock()
+    {
+        gameObject.SetActive(false);
+    }
+}
