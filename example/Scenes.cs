@@ -317,6 +317,7 @@ public static class Scenes
         select.levelStuff = level;
 
         OnlineScoreHandler scores = make("Scores", null, 0, 0).AddComponent<OnlineScoreHandler>();
+        scores.rank = string.Empty;
         scores.scoreMessage = label("ScoreMessage", levels, 20, 40, "Your time will be uploaded later.").gameObject;
         select.onlineScores = scores;
         LeaderBoardCreator board = make("Leaderboard", levels.transform, 40, 0).AddComponent<LeaderBoardCreator>();
