@@ -26,8 +26,6 @@ namespace UnityEngine
 
         static bool Alive(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
 
-        public static Object Instantiate(Object original) => ((GameObject)original).Clone();
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             GameObject copy = ((GameObject)original).Clone();
@@ -55,7 +53,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
         public Transform transform { get; }
-        public GameObject gameObject => this;
 
         public GameObject(string name)
         {
@@ -108,7 +105,7 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string method, object value = null)
         {
             foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList())
             {
@@ -191,9 +188,8 @@ namespace UnityEngine
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
-        public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
 
-        public void SendMessage(string method, SendMessageOptions options) => gameObject.SendMessage(method, null, options);
+        public void SendMessage(string method, SendMessageOptions options) => gameObject.SendMessage(method);
     }
 
     public class Behaviour : Component
