@@ -69,8 +69,8 @@ namespace UnityEngine
                     near = System.Math.Max(near, System.Math.Min(t1, t2));
                     far = System.Math.Min(far, System.Math.Max(t1, t2));
                 }
-                bool outside = Enumerable.Range(0, 3).Any(a => Mathf.Abs(Get(origin - centre, a)) > Mathf.Abs(Get(box.size, a) * Get(scale, a)) / 2);
-                if (outside && near <= far && near < hit.distance)
+                // A ray that starts inside a box enters it at 0 and does not hit it, as in the engine.
+                if (near > 0 && near <= far && near < hit.distance)
                 {
                     hit.collider = box;
                     hit.distance = near;
