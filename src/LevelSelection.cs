@@ -319,7 +319,8 @@ public class LevelSelection : MonoBehaviour {
     {
         listParent.GetComponent<UIDraggablePanel>().ResetPosition();
         currentLevelNumber = (PlayerPrefs.GetInt("CurrentLevel"));
-        levelName = levels[currentLevelNumber].name;
+        if (currentLevelNumber < levels.Length)
+            levelName = levels[currentLevelNumber].name;
         currentLevel = levelButtons[currentLevelNumber];
         // Scrolls the list one button height per index so the played level is centred.
         listParent.GetComponent<UIDraggablePanel>().MoveRelative(Vector3.up * (levelButtonSize * (currentLevelNumber)));
@@ -329,24 +330,28 @@ public class LevelSelection : MonoBehaviour {
     }
     public void updateScore()
     {
-        levelName = levels[PlayerPrefs.GetInt("CurrentLevel")].name;
-        // A timeScore of zero means no earlier record, so the first finish always saves.
-        if (levelStuff.penalties < PlayerPrefs.GetInt(levelName + "Penalties") || timeScore == 0)
+        // Only built-in levels store scores.
+        if (PlayerPrefs.GetInt("CurrentLevel") < levels.Length)
         {
-            PlayerPrefs.SetInt(levelName + "Penalties", levelStuff.penalties);
-            goldGear.SetActive(true);
-            goldGear.GetComponent<TweenPosition>().PlayForward();
-            goldGear.GetComponent<TweenScale>().PlayForward();
-            goldGear.GetComponent<AudioSource>().PlayDelayed(0.3f);
-            gearBurst.Play(true);
-        }
-        if (levelStuff.timer < timeScore || timeScore == 0)
-        {
-            time.GetComponent<TweenColor>().PlayForward();
-            time.GetComponent<TweenScale>().PlayForward();
-            time.GetComponent<AudioSource>().Play();
-            PlayerPrefs.SetFloat(levelName + "Time", levelStuff.timer);
+            levelName = levels[PlayerPrefs.GetInt("CurrentLevel")].name;
+            // A timeScore of zero means no earlier record, so the first finish always saves.
+            if (levelStuff.penalties < PlayerPrefs.GetInt(levelName + "Penalties") || timeScore == 0)
+            {
+                PlayerPrefs.SetInt(levelName + "Penalties", levelStuff.penalties);
+                goldGear.SetActive(true);
+                goldGear.GetComponent<TweenPosition>().PlayForward();
+                goldGear.GetComponent<TweenScale>().PlayForward();
+                goldGear.GetComponent<AudioSource>().PlayDelayed(0.3f);
+                gearBurst.Play(true);
+            }
+            if (levelStuff.timer < timeScore || timeScore == 0)
+            {
+                time.GetComponent<TweenColor>().PlayForward();
+                time.GetComponent<TweenScale>().PlayForward();
+                time.GetComponent<AudioSource>().Play();
+                PlayerPrefs.SetFloat(levelName + "Time", levelStuff.timer);
     
+            }
         }
 
         loadLevelInfo();

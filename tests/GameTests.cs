@@ -172,4 +172,22 @@ public class GameTests : Game
         Assert.Null(find("Leaderboard"));
         Assert.NotNull(find("LevelSectionPanel"));
     }
+
+    [Fact]
+    public void SavedLevelIsListedAfterTheBuiltInOnesAndItsRunReachesTheEndPanel()
+    {
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "Mine.txt"), "0,0,0,0,0,0,0,0\n1,0,-3,0,10,0,0,0\n1,0,3,0,10,0,0,0\n");
+        PlayerPrefs.SetFloat("Level1Time", 12.5f);
+        PlayerPrefs.SetFloat("Level2Time", 20);
+        PlayerPrefs.SetInt("CurrentLevel", 2);
+        game();
+        Assert.Contains("level " + Path.Combine(Application.persistentDataPath, "Mine.txt") + " loaded", printed);
+        run("drive 0 8", "hit Checkpoint(Clone)", "drive 0 0", "wait 5.7");
+        Assert.Equal("+100", text("BaseCash"));
+        Assert.Equal(20, PlayerPrefs.GetFloat("Level2Time"));
+        run("click Restart", "wait 0.1");
+        Assert.Single(GameObject.FindGameObjectsWithTag("Checkpoint"));
+        run("drive 0 8", "hit Checkpoint(Clone)", "drive 0 0", "wait 5.7", "click GarageButton", "wait 0.3");
+        Assert.True(find("GarageMenu").activeSelf);
+    }
 }
