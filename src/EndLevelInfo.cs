@@ -83,7 +83,7 @@ public class EndLevelInfo : MonoBehaviour
     void updateTime()
     {
         System.TimeSpan t = System.TimeSpan.FromSeconds(levelStuffScript.timer);
-        time.text = t.Minutes + ":" + t.Seconds + ":" + t.Milliseconds;
+        time.text = t.Minutes + ":" + t.Seconds.ToString("00") + ":" + t.Milliseconds;
         time.GetComponent<TweenScale>().PlayForward();
         endLevelSounds.PlayOneShot(popIn);
         StartCoroutine("calculateEarnings");

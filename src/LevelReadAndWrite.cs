@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using System.IO;
+using System.Globalization;
 
 
 /// <summary>
@@ -63,20 +64,19 @@ public class LevelReadAndWrite : MonoBehaviour {
             }
             fileName = Application.persistentDataPath + "/test.txt";
         }
-        StreamReader oFile = new StreamReader(fileName);
+        using StreamReader oFile = new StreamReader(fileName);
         string thisLine;
         thisLine = oFile.ReadLine();
 
-        // Every line must carry at least eight fields; a blank or short line throws, and the
-        // reader is left open because Close comes after the loop.
+        // Every line must carry at least eight fields; a blank or short line throws.
         while(thisLine != null)
         {
             string[] splitInto = thisLine.Split(',');
             // 0 - pieceNumber , 1 - dynamic? , 2 - x, 3 - y, 4 - z, 5 to 7 - rotation
             int pieceNumber = int.Parse(splitInto[0]);
             int isDynamic = int.Parse(splitInto[1]);
-            Vector3 position = new Vector3(float.Parse(splitInto[2]), float.Parse(splitInto[3]), float.Parse(splitInto[4]));
-            Vector3 rotation = new Vector3(float.Parse(splitInto[5]), float.Parse(splitInto[6]), float.Parse(splitInto[7]));
+            Vector3 position = new Vector3(float.Parse(splitInto[2], CultureInfo.InvariantCulture), float.Parse(splitInto[3], CultureInfo.InvariantCulture), float.Parse(splitInto[4], CultureInfo.InvariantCulture));
+            Vector3 rotation = new Vector3(float.Parse(splitInto[5], CultureInfo.InvariantCulture), float.Parse(splitInto[6], CultureInfo.InvariantCulture), float.Parse(splitInto[7], CultureInfo.InvariantCulture));
             // The piece index must fall inside the levelPieces list taken from the editor in
             // Start.
             GameObject thing = Instantiate(pieces[pieceNumber], position, Quaternion.Euler(rotation)) as GameObject;
@@ -118,8 +118,8 @@ public class LevelReadAndWrite : MonoBehaviour {
             // 0 - pieceNumber , 1 - dynamic? , 2 - x, 3 - y, 4 - z, 5 to 7 - rotation
             int pieceNumber = int.Parse(splitInto[0]);
             int isDynamic = int.Parse(splitInto[1]);
-            Vector3 position = new Vector3(float.Parse(splitInto[2]), float.Parse(splitInto[3]), float.Parse(splitInto[4]));
-            Vector3 rotation = new Vector3(float.Parse(splitInto[5]), float.Parse(splitInto[6]), float.Parse(splitInto[7]));
+            Vector3 position = new Vector3(float.Parse(splitInto[2], CultureInfo.InvariantCulture), float.Parse(splitInto[3], CultureInfo.InvariantCulture), float.Parse(splitInto[4], CultureInfo.InvariantCulture));
+            Vector3 rotation = new Vector3(float.Parse(splitInto[5], CultureInfo.InvariantCulture), float.Parse(splitInto[6], CultureInfo.InvariantCulture), float.Parse(splitInto[7], CultureInfo.InvariantCulture));
             GameObject thing = Instantiate(pieces[pieceNumber], position, Quaternion.Euler(rotation)) as GameObject;
             thing.GetComponent<ObjectInfo>().pieceType = pieceNumber;
 
@@ -137,8 +137,7 @@ public class LevelReadAndWrite : MonoBehaviour {
 
             
         }
-        // Runs whatever the cone count; one unpaired cone leaves otherCone null inside
-        // addCheckpoints.
+        // Runs whatever the cone count; an unpaired cone gets no gate.
         addCheckpoints();
 
         print("level " + levelFile.name + " loaded");
@@ -162,14 +161,14 @@ public class LevelReadAndWrite : MonoBehaviour {
             Vector3 pos = item.transform.position;
             Vector3 rot = item.transform.eulerAngles;
 
-            // ToString uses the current culture, so a comma decimal separator would add extra
-            // fields and break loading.
+            // Numbers are written in the invariant culture, so a comma decimal separator adds no
+            // extra fields.
             thisFile.WriteLine("{0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}", item.GetComponent<ObjectInfo>().pieceType.ToString(),
-                isDynamic.ToString(), pos.x.ToString(), pos.y.ToString(), pos.z.ToString(), rot.x.ToString(), rot.y.ToString(), rot.z.ToString());
+                isDynamic.ToString(), pos.x.ToString(CultureInfo.InvariantCulture), pos.y.ToString(CultureInfo.InvariantCulture), pos.z.ToString(CultureInfo.InvariantCulture), rot.x.ToString(CultureInfo.InvariantCulture), rot.y.ToString(CultureInfo.InvariantCulture), rot.z.ToString(CultureInfo.InvariantCulture));
 
             // levelInfo holds the same data as the file but without spaces.
-            levelInfo += item.GetComponent<ObjectInfo>().pieceType.ToString() + "," + isDynamic.ToString() + "," + pos.x.ToString() + "," +
-                pos.y.ToString() + "," + pos.z.ToString() + "," + rot.x.ToString() + "," + rot.y.ToString() + "," + rot.z.ToString() + "\n";
+            levelInfo += item.GetComponent<ObjectInfo>().pieceType.ToString() + "," + isDynamic.ToString() + "," + pos.x.ToString(CultureInfo.InvariantCulture) + "," +
+                pos.y.ToString(CultureInfo.InvariantCulture) + "," + pos.z.ToString(CultureInfo.InvariantCulture) + "," + rot.x.ToString(CultureInfo.InvariantCulture) + "," + rot.y.ToString(CultureInfo.InvariantCulture) + "," + rot.z.ToString(CultureInfo.InvariantCulture) + "\n";
         }
         print("level " + fileName + " saved");
         thisFile.Close();
@@ -193,7 +192,7 @@ public class LevelReadAndWrite : MonoBehaviour {
 
     /// <summary>
     /// Pairs each cone with its nearest remaining cone and untags both, so each cone joins exactly
-    /// one gate; an odd count leaves one cone with no partner.
+    /// one gate; an odd count leaves one cone with no partner and no gate.
     /// </summary>
     void addCheckpoints()
     {
@@ -210,6 +209,10 @@ public class LevelReadAndWrite : MonoBehaviour {
                     otherCone = item;
                     maxDist = distTest;
                 }
+            }
+            if (otherCone == null)
+            {
+                break;
             }
             thisCone.tag = "Untagged";
             otherCone.tag = "Untagged";

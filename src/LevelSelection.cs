@@ -234,7 +234,7 @@ public class LevelSelection : MonoBehaviour {
             timeScore = Mathf.MoveTowards(timeScore, thisScore, dif * 30);
 
             TimeSpan timeSpan = TimeSpan.FromSeconds(timeScore);
-            time.text = string.Format("{0}:{1}:{2:000}", timeSpan.Minutes, timeSpan.Seconds, timeSpan.Milliseconds);
+            time.text = string.Format("{0}:{1:00}:{2:000}", timeSpan.Minutes, timeSpan.Seconds, timeSpan.Milliseconds);
 
             lastTime = Time.realtimeSinceStartup;
             if (onlineScores.rank == string.Empty)
@@ -247,7 +247,7 @@ public class LevelSelection : MonoBehaviour {
             }
         }
         // The E key clears the stored time and penalties for the selected built-in level.
-        if (Input.GetKeyDown("e"))
+        if (Input.GetKeyDown("e") && currentLevelNumber < levels.Length)
         {
             levelName = levels[currentLevelNumber].name;
             PlayerPrefs.SetInt(levelName + "Penalties", 0);
@@ -338,11 +338,14 @@ public class LevelSelection : MonoBehaviour {
             if (levelStuff.penalties < PlayerPrefs.GetInt(levelName + "Penalties") || timeScore == 0)
             {
                 PlayerPrefs.SetInt(levelName + "Penalties", levelStuff.penalties);
-                goldGear.SetActive(true);
-                goldGear.GetComponent<TweenPosition>().PlayForward();
-                goldGear.GetComponent<TweenScale>().PlayForward();
-                goldGear.GetComponent<AudioSource>().PlayDelayed(0.3f);
-                gearBurst.Play(true);
+                if (levelStuff.penalties == 0)
+                {
+                    goldGear.SetActive(true);
+                    goldGear.GetComponent<TweenPosition>().PlayForward();
+                    goldGear.GetComponent<TweenScale>().PlayForward();
+                    goldGear.GetComponent<AudioSource>().PlayDelayed(0.3f);
+                    gearBurst.Play(true);
+                }
             }
             if (levelStuff.timer < timeScore || timeScore == 0)
             {
@@ -366,8 +369,11 @@ public class LevelSelection : MonoBehaviour {
     }
     void RemoveLock()
     {
-        // Unlocks the button after the current level; on the last button this index is out of
-        // range.
+        // Unlocks the button after the current level; the last button has none.
+        if (PlayerPrefs.GetInt("CurrentLevel") + 1 >= levelButtons.Count)
+        {
+            return;
+        }
         foreach (UnlockAnimation item in levelButtons[PlayerPrefs.GetInt("CurrentLevel") + 1].GetComponentsInChildren<UnlockAnimation>())
         {
             item.Unlock();

@@ -108,7 +108,7 @@ public class LevelStuff : MonoBehaviour {
 
         //update timer
         TimeSpan timeSpan = TimeSpan.FromSeconds(timer);
-        timerText.text = string.Format("{0}:{1}:{2:000}", timeSpan.Minutes, timeSpan.Seconds, timeSpan.Milliseconds);
+        timerText.text = string.Format("{0}:{1:00}:{2:000}", timeSpan.Minutes, timeSpan.Seconds, timeSpan.Milliseconds);
 
         //start timer
         if ((vehicle.velocity.x > startSens) || (vehicle.velocity.z > startSens) ||

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 public class OnlineScoreHandler : MonoBehaviour {
 	
@@ -23,7 +24,7 @@ public class OnlineScoreHandler : MonoBehaviour {
 			form.AddField("action","SubmitHighscore");
 			form.AddField("UserName",UserName);
 			form.AddField("Level",Level);
-			form.AddField("Score",Score.ToString());
+			form.AddField("Score",Score.ToString(CultureInfo.InvariantCulture));
 			form.AddField("Truck",Truck);
 			string url = "http://belvono.example/TruckTrials2/submitscores.php";
 			WWW test = new WWW(url,form);
@@ -31,7 +32,7 @@ public class OnlineScoreHandler : MonoBehaviour {
 			if (test.error != null){
 				print(test.error);
 				scoreMessage.SetActive(true);
-				PlayerPrefs.SetString("FailedUpload"+Level,Score+","+Truck);
+				PlayerPrefs.SetString("FailedUpload"+Level,Score.ToString(CultureInfo.InvariantCulture)+","+Truck);
 				print(PlayerPrefs.GetString("FailedUpload"+Level));
 			}
 			if (redoRank){
@@ -41,7 +42,7 @@ public class OnlineScoreHandler : MonoBehaviour {
 		}
 		else{
 			scoreMessage.SetActive(true);
-			PlayerPrefs.SetString("FailedUpload"+Level,Score+","+Truck);
+			PlayerPrefs.SetString("FailedUpload"+Level,Score.ToString(CultureInfo.InvariantCulture)+","+Truck);
 			print(PlayerPrefs.GetString("FailedUpload"+Level));
 		}
 	}
@@ -72,8 +73,8 @@ public class OnlineScoreHandler : MonoBehaviour {
 			redoRank = true;
 			string[] info;
 			info = PlayerPrefs.GetString("FailedUpload"+Level).Split(',');
-			StartCoroutine(UploadScore(PlayerPrefs.GetString("UserName"),Level,float.Parse(info[0]),info[1]));
 			PlayerPrefs.SetString("FailedUpload"+Level,string.Empty);
+			StartCoroutine(UploadScore(PlayerPrefs.GetString("UserName"),Level,float.Parse(info[0],CultureInfo.InvariantCulture),info[1]));
 		}
 	}
 	
@@ -92,7 +93,7 @@ public class OnlineScoreHandler : MonoBehaviour {
 		yield return getHighscores;
 		if (getHighscores.error != null){
 			print("Error: "+getHighscores.error);
-			
+			yield break;
 		}
 		else{
 			getNames = getHighscores.text;
@@ -101,6 +102,7 @@ public class OnlineScoreHandler : MonoBehaviour {
 			yield return getHighscores;
 			if (getHighscores.error != null){
 				print("Error: "+getHighscores.error);
+				yield break;
 			}
 			else{
 				getScores = getHighscores.text;
@@ -109,6 +111,7 @@ public class OnlineScoreHandler : MonoBehaviour {
 				yield return getHighscores;
 				if (getHighscores.error != null){
 					print("Error: "+getHighscores.error);
+					yield break;
 				}
 				else{
 					getTrucks = getHighscores.text;

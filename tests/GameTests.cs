@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -19,19 +20,26 @@ public class GameTests : Game
         Assert.Equal(2, gates.Length);
         Assert.All(gates, g => Assert.Equal(8, g.transform.localScale.x, 3));
         Assert.All(gates, g => Assert.Equal(g.GetComponent<Checkpoint>().cone1.transform.position.z, g.GetComponent<Checkpoint>().cone2.transform.position.z));
+        loader.LoadBuiltInLevel(new TextAsset("1,0,-3,0,10,0,0,0\n1,0,3,0,10,0,0,0\n1,0,0,0,20,0,0,0") { name = "Odd" });
+        run("wait 0.1");
+        Assert.Single(GameObject.FindGameObjectsWithTag("Checkpoint"));
     }
 
     [Fact]
     public void SavedLevelLoadsBackAndDeleteAllClearsIt()
     {
         game();
+        find("Crate(Clone)").transform.position = new Vector3(1.5f, 0, 2.25f);
         string file = Path.Combine(Application.persistentDataPath, "mine.txt");
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         loader.SaveLevel(file);
         Assert.Equal(7, File.ReadAllLines(file).Length);
         loader.editorLoad = true;
         loader.LoadEditorLevel(file);
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         run("wait 0.1");
         Assert.Equal(7, GameObject.FindGameObjectsWithTag("EditorPiece").Length);
+        Assert.Equal(new Vector3(1.5f, 0, 2.25f), find("Crate(Clone)").transform.position);
         Assert.Equal(2, GameObject.FindGameObjectsWithTag("Checkpoint").Length);
         Assert.Null(find<Rigidbody>("Crate(Clone)"));
         loader.deleteAll();

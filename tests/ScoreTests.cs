@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -40,14 +41,21 @@ public class ScoreTests : Game
     public void FailedUploadIsKeptAndSentBeforeTheNextRank()
     {
         game();
-        finishLevel();
-        run("wait 4.5");
+        // A comma decimal separator; the waits are whole seconds so that the host reads them alike.
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        run("drive 0 8", "hit Checkpoint(Clone)", "hit Checkpoint(Clone)", "drive 0 0", "wait 6");
         Assert.NotNull(find("ScoreMessage"));
         Assert.NotEqual(string.Empty, PlayerPrefs.GetString("FailedUploadLevel1"));
+        run("click LeaderboardButton", "wait 1");
+        Assert.Equal("Loading", text("Rows"));
         startServer();
         scores.StartCoroutine(scores.GetRank("Driver", "Level1"));
-        run("wait 0.2");
+        run("wait 1");
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Assert.Equal(string.Empty, PlayerPrefs.GetString("FailedUploadLevel1"));
         Assert.Equal("1", scores.rank);
+        scores.StartCoroutine(scores.GetHighScores("Level1", "GetAll", "Driver"));
+        run("wait 0.2");
+        Assert.Equal("1. Driver " + PlayerPrefs.GetFloat("Level1Time").ToString(CultureInfo.InvariantCulture) + " Hauler T1\n", text("Rows"));
     }
 }
