@@ -250,9 +250,8 @@ public class LevelReadAndWrite : MonoBehaviour {
     /// </summary>
     float GetAngle(Vector3 p1, Vector3 p2)
     {
-        float deltaX = p1.z - p2.z;
-        float deltaY = p2.x - p1.x;
-        float result = Mathf.Atan2(deltaX, deltaY) * 180f / 3.1415927f;
-        return result;
+        float deltaY = p1.z - p2.z;
+        float deltaX = p2.x - p1.x;
+        return Mathf.Atan2(deltaY, deltaX) * Mathf.Rad2Deg;
     }
 }
