@@ -59,8 +59,7 @@ public class EndLevelInfo : MonoBehaviour
         listParent.SetActive(false);
         scrollBar.SetActive(false);
 
-        int r = Random.Range(0, 2);
-        if (r == 1)
+        if (Random.Range(0, 2) == 1)
         {
             replayMessage.SetActive(false);
         }

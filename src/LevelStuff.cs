@@ -99,7 +99,6 @@ public class LevelStuff : MonoBehaviour {
         if ((currentCheckpoint != null) && startTimer)
         {
             arrowLook.LookAt(lookAtObject.position);
-            Vector3 clampedRot = arrowLook.localEulerAngles;
             arrowUI.eulerAngles = arrowLook.localEulerAngles;
         }
         else if (!startTimer)

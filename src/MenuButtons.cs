@@ -187,8 +187,7 @@ public class MenuButtons : MonoBehaviour {
 	
 	void displayLevelTitle(){
 		string updated = levelLoadScript.levels[currentLevel].Replace ( Application.persistentDataPath + "/", string.Empty );
-		string fix = updated.Replace(".txt",string.Empty);
-		levelNameText.text = fix;
+		levelNameText.text = updated.Replace(".txt",string.Empty);
 	}
 	
 	void startGame(){
