@@ -44,11 +44,11 @@ public class CoinCode : MonoBehaviour
         {
             if (pc)
             {
-                editName();
+                editCode();
             }
             else
             {
-                editNameTouch();
+                editCodeTouch();
             }
         }
 
@@ -67,7 +67,7 @@ public class CoinCode : MonoBehaviour
         }
     }
 
-    private void editName()
+    private void editCode()
     {
         char c;
         string s = Input.inputString;
@@ -104,7 +104,7 @@ public class CoinCode : MonoBehaviour
         }
     }
 
-    private void editNameTouch()
+    private void editCodeTouch()
     {
         if (touchKeyboard != null)
         {

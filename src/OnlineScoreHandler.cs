@@ -27,10 +27,10 @@ public class OnlineScoreHandler : MonoBehaviour {
 			form.AddField("Score",Score.ToString(CultureInfo.InvariantCulture));
 			form.AddField("Truck",Truck);
 			string url = "http://belvono.example/TruckTrials2/submitscores.php";
-			WWW test = new WWW(url,form);
-			yield return test;
-			if (test.error != null){
-				print(test.error);
+			WWW upload = new WWW(url,form);
+			yield return upload;
+			if (upload.error != null){
+				print(upload.error);
 				scoreMessage.SetActive(true);
 				PlayerPrefs.SetString("FailedUpload"+Level,Score.ToString(CultureInfo.InvariantCulture)+","+Truck);
 				print(PlayerPrefs.GetString("FailedUpload"+Level));
